@@ -89,7 +89,7 @@ namespace Tetris
                 {
                     return true;
                 }
-                if (shapes[block.Position.X, block.Position.Y, block.Position.Z] != ShapeType.None && !oldShape.Contains(block.Position.X, block.Position.Y))
+                if (shapes[block.Position.X, block.Position.Y, block.Position.Z] != ShapeType.None && !oldShape.Contains(block.Position.X, block.Position.Y, block.Position.Z))
                 {
                     return true;
                 }
@@ -106,7 +106,7 @@ namespace Tetris
                 // the grid.
                 if (block.Position.Y == y-1)
                     return true;
-                if (shapes[block.Position.X, block.Position.Y + 1, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X, block.Position.Y + 1))
+                if (shapes[block.Position.X, block.Position.Y + 1, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X, block.Position.Y + 1, block.Position.Z))
                     return true;
             }
             return false;
@@ -122,7 +122,7 @@ namespace Tetris
             {
                 if (block.Position.X <= 0)
                     return;
-                if (shapes[block.Position.X - 1, block.Position.Y, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X - 1, block.Position.Y))
+                if (shapes[block.Position.X - 1, block.Position.Y, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X - 1, block.Position.Y, block.Position.Z))
                     return;
             }
             // Every old cell is cleared before any new cell is written. Otherwise clearing one
@@ -145,7 +145,7 @@ namespace Tetris
             {
                 if (block.Position.X >= x - 1)
                     return;
-                if (shapes[block.Position.X + 1, block.Position.Y, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X + 1, block.Position.Y))
+                if (shapes[block.Position.X + 1, block.Position.Y, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X + 1, block.Position.Y, block.Position.Z))
                     return;
             }
             foreach (Block block in shape.Blocks)
@@ -265,7 +265,7 @@ namespace Tetris
             {
                 if (block.Position.Y >= y - 1)
                     return;
-                if (shapes[block.Position.X, block.Position.Y + 1, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X,block.Position.Y + 1))
+                if (shapes[block.Position.X, block.Position.Y + 1, block.Position.Z] != ShapeType.None && !shape.Contains(block.Position.X, block.Position.Y + 1, block.Position.Z))
                     return;
             }
             foreach (Block block in shape.Blocks)
