@@ -85,6 +85,7 @@ namespace Tetris //Namespace for the entire code
             graphics = new GraphicsDeviceManager(this);           
             content = new ContentManager(Services);
             Window.Title = "Tetris";
+            storageDevice = Guide.EndShowStorageDeviceSelector(Guide.BeginShowStorageDeviceSelector(null, null));
 
             //Sound related things
             audioEngine = new AudioEngine("Content/Sounds/Tetris.xgs"); 
@@ -166,6 +167,8 @@ namespace Tetris //Namespace for the entire code
             //Turn off sound if sound is off
             if (isSoundOn == false)
             {
+                // MonoGame's SoundBank.Dispose leaves its cues playing, so they are stopped here.
+                audioEngine.GetCategory("Global").Stop(AudioStopOptions.Immediate);
                 soundBank.Dispose();
             }
             else if (soundBank.IsDisposed == true)
