@@ -63,12 +63,15 @@ namespace Tetris
                 {
                     cleared++;
                     // Copies each row into the one below it, from h up to row 1. For example, with
-                    // y = 20, clearing row 19 moves rows 0 to 18 into rows 1 to 19. Row 0 is never
-                    // overwritten.
+                    // y = 20, clearing row 19 moves rows 0 to 18 into rows 1 to 19. Row 0 is then
+                    // emptied.
                     for (int k = h; k > 0; k--)
                         for (int w = 0; w < x; w++)
                             for (int d = 0; d < z; d++)
                                 shapes[w, k, d] = shapes[w, k - 1, d];
+                    for (int w = 0; w < x; w++)
+                        for (int d = 0; d < z; d++)
+                            shapes[w, 0, d] = ShapeType.None;
                 }
             }
             return cleared;

@@ -106,7 +106,7 @@ namespace Tetris
         {
             get
             {
-                return currentGamePadState.ThumbSticks.Left.Y > 0 ||
+                return currentGamePadState.ThumbSticks.Left.Y < 0 ||
                        currentGamePadState.DPad.Down == ButtonState.Pressed ||
                        currentKeyboardState.IsKeyDown(Keys.Down);
             }

@@ -58,7 +58,7 @@ namespace Tetris
         {
             for (int i = 0; i < blocks.Length; i++)
             {
-                if (blocks[i].Position == point)
+                if (blocks[i].Position.X == point.X && blocks[i].Position.Y == point.Y && blocks[i].Position.Z == point.Z)
                 {
                     return true;
                 }
@@ -73,7 +73,7 @@ namespace Tetris
         {
             for (int i = 0; i < blocks.Length; i++)
             {
-                if (blocks[i].Position == point && blocks[i].Position.Z == z)
+                if (blocks[i].Position.X == point.X && blocks[i].Position.Y == point.Y && blocks[i].Position.Z == point.Z && blocks[i].Position.Z == z)
                 {
                     return true;
                 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using Tetris;
@@ -148,6 +149,7 @@ namespace Tetris.Tests
             field.Fall(s);
             Assert.Equal(new[] { (2, 4, 3), (2, 4, 4), (2, 5, 2), (2, 5, 3) }, Cells(s));
             Assert.Equal(8, Filled(field).Count);
+            Assert.Equal((true, true), (s.Contains(new Point3(2, 4, 3)), s.Contains(new Point3(2, 4, 3), 3)));
         }
 
         [Fact]
@@ -219,6 +221,9 @@ namespace Tetris.Tests
                 Assert.Equal((fresh, fresh, fresh, fresh), (menu.Up, menu.Down, menu.Enter, menu.MenuBack));
             }
             Assert.False(Keyed(new HandleInput3D(), new Keys[0], new[] { Keys.Down }).Fall);
+            var stick = Keyed(new HandleInput3D(), none, none);
+            stick.currentGamePadState = new GamePadState(new GamePadThumbSticks(new Vector2(0, -1), Vector2.Zero), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+            Assert.True(stick.MoveDown);
         }
 
         [Fact]
