@@ -212,7 +212,7 @@ namespace Tetris
         /// the returned shape, because the original is returned unchanged when the rotated copy
         /// collides.
         /// </summary>
-        public Shape RotateRight(Shape shape, ShapeRotation shapeRoration)
+        public Shape RotateRight(Shape shape, ShapeRotation shapeRotation)
         {
             Shape c = Shape.CreateShape(shape);
 
@@ -224,7 +224,7 @@ namespace Tetris
                 block.Position.Y -= origo.Y;
                 block.Position.Z -= origo.Z;
             }
-            switch (shapeRoration)
+            switch (shapeRotation)
             {
                 case ShapeRotation.Z:
                     c.RotateZ();

@@ -373,7 +373,7 @@ namespace Tetris //Namespace for the entire code
                 }
 
                 drawGraphics.DrawBlocks(gameField);
-                drawGraphics.DrawNextSharp(nextShape);
+                drawGraphics.DrawNextShape(nextShape);
 
                 drawGraphics.DrawText(titleMenuState, level, clearedLines, score);
 

@@ -83,14 +83,12 @@ namespace Tetris
 
             //Calculating position and size of drawing title
             //--------------------------------------------
-            int titleDstCenterX = screenRect.Width / 4;
-            // Despite the names, the first two values become the top-left corner of the title
-            // rectangle, not its center.
-            int titleDstCenterY = screenRect.Height / 12;
-            int titleDstDstWidth = screenRect.Width / 2;
-            int titleDstDstHeight = screenRect.Height / 2;
+            int titleDstX = screenRect.Width / 4;
+            int titleDstY = screenRect.Height / 12;
+            int titleDstWidth = screenRect.Width / 2;
+            int titleDstHeight = screenRect.Height / 2;
 
-            titleRectDst = new Rectangle(titleDstCenterX, titleDstCenterY, titleDstDstWidth, titleDstDstHeight);
+            titleRectDst = new Rectangle(titleDstX, titleDstY, titleDstWidth, titleDstHeight);
 
             //-----------------------------------------------------------
             //Calculating position and size of drawing the grid2d/3d
@@ -159,7 +157,7 @@ namespace Tetris
             //set color of characters
             Color menu2DColor = Color.Gray;
             Color menu3DColor = Color.Gray;
-            Color menuHighsetColor = Color.Gray;
+            Color menuHighestColor = Color.Gray;
             Color menuCreditColor = Color.Gray;
             Color menuExitColor = Color.Gray;
             Color menuSoundColor = Color.Gray;
@@ -193,7 +191,7 @@ namespace Tetris
                     menuExitColor = Color.White;
                     break;
                 case TitleMenu.HIGHEST:
-                    menuHighsetColor = Color.White;
+                    menuHighestColor = Color.White;
                     break;
                 case TitleMenu.SOUND:
                     menuSoundColor = Color.White;
@@ -203,7 +201,7 @@ namespace Tetris
             defaultSpriteBatch.Begin();
             defaultSpriteBatch.DrawString(defaultSpriteFont, uiString.menu2DMessage, uiString.menu2DMessagePosition, menu2DColor);
             defaultSpriteBatch.DrawString(defaultSpriteFont, uiString.menu3DMessage, uiString.menu3DMessagePosition, menu3DColor);
-            defaultSpriteBatch.DrawString(defaultSpriteFont, uiString.menuHighestMessage, uiString.menuHighestMessagePosition, menuHighsetColor);
+            defaultSpriteBatch.DrawString(defaultSpriteFont, uiString.menuHighestMessage, uiString.menuHighestMessagePosition, menuHighestColor);
             defaultSpriteBatch.DrawString(defaultSpriteFont, uiString.menuCreditMessage, uiString.menuCreditMessagePosition, menuCreditColor);
             
             //draw the sound option that matches the current sound setting
@@ -349,7 +347,7 @@ namespace Tetris
         }
 
         //Draw the given model
-        public void DrawModel(Model model, Vector3 modelPosition, Texture2D taxture)
+        public void DrawModel(Model model, Vector3 modelPosition, Texture2D texture)
         {
             //draw box model
             foreach (ModelMesh mesh in model.Meshes)
@@ -371,7 +369,7 @@ namespace Tetris
                     effect.DiffuseColor = Color.White.ToVector3();
 
                     effect.TextureEnabled = true;
-                    effect.Texture = taxture;
+                    effect.Texture = texture;
                 }
                 mesh.Draw();
             }
@@ -380,7 +378,7 @@ namespace Tetris
         /// <summary>
         /// Draw next shape (2D) on upper right corner, in preview area.
         /// </summary>
-        public void DrawNextSharp(Shape nextShape)
+        public void DrawNextShape(Shape nextShape)
         {
             defaultSpriteBatch.Begin();
 
