@@ -4,10 +4,6 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace Tetris
 {
-    /// <summary>
-    /// Members are declared with new, so they hide the base ones rather than override them. A call
-    /// through a HandleInput reference gets the base version.
-    /// </summary>
     public class HandleInput2D : HandleInput
     {
         public HandleInput2D()
@@ -16,7 +12,7 @@ namespace Tetris
         }
 
 
-        new public bool MoveLeft
+        public bool MoveLeft
         {
             get
             {
@@ -27,7 +23,7 @@ namespace Tetris
 
         }
 
-        new public bool MoveRight
+        public bool MoveRight
         {
             get
             {
@@ -36,7 +32,7 @@ namespace Tetris
             }
         }
 
-        new public bool Rotate
+        public bool Rotate
         {
             get
             {
@@ -49,7 +45,7 @@ namespace Tetris
             }
         }
 
-        new public bool Fall
+        public bool Fall
         {
             get
             {

@@ -12,7 +12,7 @@ namespace Tetris
         }
 
 
-        new public bool MoveLeft
+        public bool MoveLeft
         {
             get
             {
@@ -24,7 +24,7 @@ namespace Tetris
 
         }
 
-        new public bool MoveRight
+        public bool MoveRight
         {
             get
             {
@@ -34,7 +34,7 @@ namespace Tetris
             }
         }
 
-        new public bool MoveUp
+        public bool MoveUp
         {
             get
             {
@@ -47,7 +47,7 @@ namespace Tetris
             }
         }
 
-        new public bool MoveDown
+        public bool MoveDown
         {
             get
             {
@@ -57,7 +57,7 @@ namespace Tetris
             }
         }
 
-        new public bool Fall
+        public bool Fall
         {
             get
             {
