@@ -92,16 +92,11 @@ namespace Tetris
 
             //-----------------------------------------------------------
             //Calculating position and size of drawing the grid2d/3d
-            float gridVSize;
             float blockSize;
-            float blocksTotalWLen;
 
-            //calculate field size
-            gridVSize = (float)screenRect.Height * 0.8F;
-            // One block is 4 world units, so 9 blocks span 36 units; the field and preview sizes
-            // below are all derived from this value.
+            // One block is 4 world units; the field and preview sizes below are all derived from
+            // this value.
             blockSize = 4;
-            blocksTotalWLen = blockSize * 9;
 
             //calculate textures src size
             blocksRectSrc = new Rectangle[7];

@@ -46,9 +46,7 @@ namespace Tetris //The IF we are in code work namespace.
         /// </summary>
         public Point getXY()
         {
-            Point point = new Point(X, Y);
-
-            return point;
+            return new Point(X, Y);
         }
     }
 }
