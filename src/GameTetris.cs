@@ -512,14 +512,14 @@ namespace Tetris //Namespace for the entire code
         {
             if (handleInputMenu.Up) //If Key Is Pushed The States of Menu Selection Is Incremented or Decremented
             {
-                // Menu selection is clamped to the enum values 0 through 5 and does not wrap.
-                if ((int)titleMenuState > 0)
+                // Menu selection is clamped to the first and last entries and does not wrap.
+                if (titleMenuState > TitleMenu._2D)
                     titleMenuState = (TitleMenu)(((int)titleMenuState) - 1);
 
             }
             if (handleInputMenu.Down)
             {
-                if ((int)titleMenuState < 5)
+                if (titleMenuState < TitleMenu.EXIT)
                     titleMenuState = (TitleMenu)(((int)titleMenuState) + 1);
             }
             if (handleInputMenu.MenuBack) //Leave Game
