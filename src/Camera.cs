@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-namespace Tetris //the Namespace for the Beginning of Code
+namespace Tetris
 {
     public class Camera
     {

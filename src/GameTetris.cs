@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
 
-namespace Tetris //Namespace for the entire code
+namespace Tetris
 {
     /// <summary>
     /// Game loop owner: shows the title menu, runs one game in the mode chosen there, and keeps the

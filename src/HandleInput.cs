@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-namespace Tetris //Name Space for the entire C# invention
+namespace Tetris
 {
     /// <summary>
     /// Holds this and the previous frame's keyboard and pad state, so that presses can be detected

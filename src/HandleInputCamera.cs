@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-namespace Tetris //namespace for the beginning of code
+namespace Tetris
 {
     /// <summary>
     /// Camera control from the number pad. Moves and rotations repeat each frame the key is held,

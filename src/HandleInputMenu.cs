@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-namespace Tetris //Name Space for the entire C# Extravaganza
+namespace Tetris
 {
     /// <summary>
     /// Menu navigation; Up and Down fire once per press, so one press moves the selection a single

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 
-namespace Tetris //The IF we are in code work namespace.
+namespace Tetris
 {
     /// <summary>
     /// Integer grid cell coordinate. It is a class, so copies share data unless the copy
