@@ -56,14 +56,7 @@ namespace Tetris
 
         public bool Contains(Point3 point)
         {
-            for (int i = 0; i < blocks.Length; i++)
-            {
-                if (blocks[i].Position.X == point.X && blocks[i].Position.Y == point.Y && blocks[i].Position.Z == point.Z)
-                {
-                    return true;
-                }
-            }
-            return false;
+            return Contains(point.X, point.Y, point.Z);
         }
 
         /// <summary>
@@ -71,14 +64,7 @@ namespace Tetris
         /// </summary>
         public bool Contains(Point3 point, int z)
         {
-            for (int i = 0; i < blocks.Length; i++)
-            {
-                if (blocks[i].Position.X == point.X && blocks[i].Position.Y == point.Y && blocks[i].Position.Z == point.Z && blocks[i].Position.Z == z)
-                {
-                    return true;
-                }
-            }
-            return false;
+            return point.Z == z && Contains(point.X, point.Y, point.Z);
         }
 
         public bool Contains(int x, int y, int z)
